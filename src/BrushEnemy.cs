@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BrushEnemy : MonoBehaviour, IEnemy {
+	/// <summary>
+	/// A single hit destroys this enemy outright.
+	/// </summary>
+	public void Damage() {
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RotetePhone : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+}
