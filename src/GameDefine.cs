@@ -25,7 +25,7 @@ public static class GameDefine {
 	/// Each bucket includes its upper bound, so 5000 gives "0-5k" and 5001 gives "5-10k".
 	/// </summary>
 	public static string getScoreForAnaritics(int score) {
-		if (score > 0 && score <= 5000) {
+		if (score >= 0 && score <= 5000) {
 			return "0-5k";
 		}
 		else if (score > 5000 && score <= 10000) {
@@ -56,7 +56,7 @@ public static class GameDefine {
 			return "700k-1m";
 		}
 
-		// Reached for anything above 1,000,000, and also for a score of 0 or less.
+		// Reached for anything above 1,000,000, and also for a negative score.
 		return "1m over";
 	}
 

@@ -138,9 +138,6 @@ public class Setting : MonoBehaviour
 		Destroy(this.gameObject);
 	}
 
-	/// <summary>
-	/// The story button is never given a listener here.
-	/// </summary>
 	void AllBtnActive(bool isActive)
 	{
 		if(isActive)
@@ -149,6 +146,7 @@ public class Setting : MonoBehaviour
 			this.ShareBtn.onClick.AddListener(this.ClickShareBtn);
 			this.BgmBtn.onClick.AddListener(this.ClickBgmBtn);
 			this.SeBtn.onClick.AddListener(this.ClickSeBtn);
+			this.StoryBtn.onClick.AddListener(this.ClickStoryBtn);
 			this.CloseBtn.onClick.AddListener(this.ClickCloseBtn);
 		}
 		else
@@ -157,6 +155,7 @@ public class Setting : MonoBehaviour
 			this.ShareBtn.onClick.RemoveListener(this.ClickShareBtn);
 			this.BgmBtn.onClick.RemoveListener(this.ClickBgmBtn);
 			this.SeBtn.onClick.RemoveListener(this.ClickSeBtn);
+			this.StoryBtn.onClick.RemoveListener(this.ClickStoryBtn);
 			this.CloseBtn.onClick.RemoveListener(this.ClickCloseBtn);
 		}
 	}

@@ -19,7 +19,7 @@ public class langDefaultTxtLoader : MonoBehaviour
 
   private void Start()
   {
-
+    languageManager.Instance.OnChangeLangage += this.changeLang;
   }
 
   public void changeLang(SystemLanguage lang, int langIdx)

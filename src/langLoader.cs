@@ -20,6 +20,7 @@ public class langLoader<T> where T : UnityEngine.Object
   {
     this.targetDirName = targetDirName;
     this.callBack = callBack;
+    languageManager.Instance.OnChangeLangage += this.changeTxt;
     this.callBack(this.getData());
   }
 

@@ -35,6 +35,7 @@ public class langSpriteLoader : MonoBehaviour,valsara.lang.IAutolangSpriteLoader
 
   private void Start()
   {
+    languageManager.Instance.setLoader(this);
     changeLang(languageManager.Instance.langage, languageManager.Instance.getSprite(this.spriteName));
   }
 
@@ -65,6 +66,7 @@ public class langSpriteLoaderAry
   {
     // Stores the caller's array reference, so replacements are written into that same array.
     this.souces = souces;
+    languageManager.Instance.OnChangeLangage += this.change;
     change(languageManager.Instance.langage, languageManager.Instance.langageIdx);
   }
 

@@ -31,6 +31,7 @@ public class langTxtLoader : MonoBehaviour,valsara.lang.IAutolangTxtLoader
 
   private void Start()
   {
+    languageManager.Instance.setLoader(this);
     changeLang(languageManager.Instance.langage, languageManager.Instance.getTxt(this.meta));
   }
 
@@ -84,6 +85,7 @@ public class langTxtLoaderAry
   {
     this.setting = setting;
     this.souces = souces;
+    languageManager.Instance.OnChangeLangage += this.change;
     change(languageManager.Instance.langage, languageManager.Instance.langageIdx);
   }
 
@@ -111,6 +113,7 @@ public class langTxtLoaderInScript
 {
   private valsara.lang.langMeta meta;
   private string txt = string.Empty;
+  private languageManager subscribed;
 
   public langTxtLoaderInScript(valsara.lang.langMeta meta)
   {
@@ -119,6 +122,12 @@ public class langTxtLoaderInScript
 
   public string load()
   {
+    if (this.subscribed != languageManager.Instance)
+    {
+      this.subscribed = languageManager.Instance;
+      this.subscribed.OnChangeLangage += this.change;
+    }
+
     // Cached after the first lookup; a null result is not cached, so the next load looks it up
     // again.
     if (this.txt == string.Empty)

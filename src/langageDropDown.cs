@@ -30,6 +30,7 @@ public class langageDropDown : MonoBehaviour
     this.dropDown.RefreshShownValue();
 
     this.dropDown.onValueChanged.AddListener(this.valueChange);
+    languageManager.Instance.OnChangeLangage += this.changeLangEvent;
   }
 
   private void valueChange(int targetIdx)

@@ -1,0 +1,11 @@
+namespace UnityEngine.PostProcessing
+{
+    public static class GraphicsUtils
+    {
+        public static void Destroy(Object obj)
+        {
+            if (obj != null)
+                Object.Destroy(obj);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public enum soundManger_clipState
+{
+    BGM,
+    BGM_PRELOAD,
+    SE,
+    SE_PRELOAD,
+}
