@@ -48,11 +48,11 @@ public static class Program
 			case "release": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1]), false); break;
 			case "click":
 				var button = Find<Button>(a[1]);
-				if (button == null) Engine.Log("No active button " + a[1]); else button.onClick.Invoke();
+				if (button == null) Engine.Log("No active button " + a[1]); else Safely(button.onClick.Invoke);
 				break;
 			case "select":
 				var drop = Find<Dropdown>(a[1]);
-				if (drop == null) Engine.Log("No active drop-down " + a[1]); else drop.value = (int)Number(2);
+				if (drop == null) Engine.Log("No active drop-down " + a[1]); else Safely(() => drop.value = (int)Number(2));
 				break;
 			case "pause": Engine.Broadcast("OnApplicationPause", true); break;
 			case "resume": Engine.Broadcast("OnApplicationPause", false); break;
@@ -63,6 +63,12 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>An exception in a listener is logged and the program goes on, as in Unity.</summary>
+	static void Safely(Action action)
+	{
+		try { action(); } catch (Exception e) { Debug.LogException(e); }
+	}
+
 	static string PathOf(Transform t) => t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
 
 	static T Find<T>(string name) where T : Component =>
@@ -71,7 +77,7 @@ public static class Program
 	static void Show()
 	{
 		Engine.Log("show");
-		foreach (var go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
+		foreach (var go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.hideFlags == HideFlags.None))
 		{
 			var p = go.transform.position;
 			var s = $"  {PathOf(go.transform)} ({p.x:0.00}, {p.y:0.00})";

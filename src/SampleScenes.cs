@@ -32,7 +32,6 @@ public static class SampleScenes
     public static void BuildGameOver()
     {
         Load("Managers/soundManager");
-        Load("Managers/languageManager");
         Load("Managers/AdsManager");
         Load("Managers/admobManager");
         Load("Samples/GameOver");

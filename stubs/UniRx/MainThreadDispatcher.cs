@@ -22,7 +22,7 @@ namespace UniRx
         {
             if (instance == null)
             {
-                var go = new GameObject("MainThreadDispatcher");
+                var go = new GameObject("MainThreadDispatcher") { hideFlags = HideFlags.HideAndDontSave };
                 DontDestroyOnLoad(go);
                 instance = go.AddComponent<MainThreadDispatcher>();
             }

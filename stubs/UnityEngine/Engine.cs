@@ -194,7 +194,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.gameObject.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner, routine = routine, frame = Time.frameCount };
             coroutines.Add(co);
             Resume(co);
             return co;

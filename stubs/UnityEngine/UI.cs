@@ -10,7 +10,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    [Serializable] public class PersistentCall { public Object target; public string method; }
+    [Serializable] public class PersistentCall { public GameObject target; public string method; }
 
     [Serializable]
     public abstract class UnityEventBase
@@ -24,8 +24,7 @@ namespace UnityEngine.Events
         {
             foreach (var c in calls)
             {
-                var go = c.target is Component comp ? comp.gameObject : c.target as GameObject;
-                if (go != null) go.SendMessage(c.method);
+                if (c.target != null) c.target.SendMessage(c.method);
             }
             foreach (var d in listeners.ToList()) d.DynamicInvoke(args);
         }

@@ -79,8 +79,8 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
   private valsara.lang.langSpritesInDir spriteContents;
 
   /// <summary>
-  /// Loaders are only ever added, never removed, so entries outlive the objects that registered
-  /// them.
+  /// Loaders are added as they start; those whose objects are gone are dropped when the language
+  /// changes.
   /// </summary>
   private System.Collections.Generic.List<valsara.lang.IAutolangTxtLoader> autoTxtLoaders = new System.Collections.Generic.List<valsara.lang.IAutolangTxtLoader>();
   private System.Collections.Generic.List<valsara.lang.IAutolangSpriteLoader> autoSpriteLoaders = new System.Collections.Generic.List<valsara.lang.IAutolangSpriteLoader>();
@@ -155,6 +155,8 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
     initarize(nextTargetLangIdx);
     loadTxtData();
     loadSpriteData();
+    this.autoTxtLoaders.RemoveAll(x => (x as UnityEngine.Object) == null);
+    this.autoSpriteLoaders.RemoveAll(x => (x as UnityEngine.Object) == null);
 
     for (int i = 0; i < this.autoTxtLoaders.Count; ++i)
     {
