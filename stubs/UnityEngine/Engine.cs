@@ -257,9 +257,10 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (go.activeInHierarchy) Deactivate(go);
-                foreach (var g in Tree(go).Reverse().ToList())
+                var tree = Tree(go).Reverse().ToList();
+                foreach (var c in tree.SelectMany(g => g.components).ToList()) if (c.awoken) Call(c, "OnDestroy");
+                foreach (var g in tree)
                 {
-                    foreach (var c in g.components.ToList()) if (c.awoken) Call(c, "OnDestroy");
                     foreach (var c in g.components) { c.destroyed = true; components.Remove(c); }
                     g.destroyed = true;
                     objects.Remove(g);
