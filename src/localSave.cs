@@ -216,7 +216,7 @@ public static class localSave {
       using (var ms = new MemoryStream(src))
       using (var cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
       {
-        cs.Read(dst, 0, dst.Length);
+        cs.ReadAtLeast(dst, dst.Length, false);
       }
     }
   }
