@@ -269,7 +269,7 @@ public class soundManager : SingletonMonoBehaviour<soundManager>
             // busy the clip waits for the next frame.
             for (var i = 0; i < seSources.Length; i++)
             {
-                if (!seSources[i].isPlaying)
+                if (!seSources[i].isPlaying && seQueue.Count > 0)
                 {
                     seSources[i].clip = seQueue[0];
                     seSources[i].Play();
