@@ -74,7 +74,7 @@ namespace UniRx
             long n = 0;
             return MainThreadDispatcher.Every(() =>
             {
-                if (Time.time >= next) { next = Time.time + p; o.OnNext(n++); }
+                if (Time.time >= next) { next += p; o.OnNext(n++); }
                 return true;
             });
         });
