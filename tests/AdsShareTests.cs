@@ -8,7 +8,7 @@ public class AdsShareTests : GameTest
 	static Player Cat => Find<Player>();
 	static bool CatMoves => Cat.GetComponent<Rigidbody2D>().simulated;
 
-	void TouchSpot(float wait = 1.5f)
+	void TouchSpot(string wait = "1.5")
 	{
 		Start();
 		Do($"wait {wait}");
@@ -74,7 +74,7 @@ public class AdsShareTests : GameTest
 	[Fact]
 	public void SpotOffersNothingBeforeAVideoIsReady()
 	{
-		TouchSpot(0.2f);
+		TouchSpot("0.2");
 		Assert.False(Find<VideoPlay>().GetComponent<SpriteRenderer>().enabled);
 		Assert.Null(Find<yesNobox>());
 		Assert.True(CatMoves);
