@@ -16,7 +16,7 @@ namespace UnityEngine
         Vector2 force;
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+            if (mode == ForceMode2D.Impulse) velocity += f / mass; else if (simulated) force += f;
         }
         internal void Step(float dt)
         {
