@@ -126,6 +126,7 @@ public class langTxtLoaderInScript
     {
       this.subscribed = languageManager.Instance;
       this.subscribed.OnChangeLangage += this.change;
+      this.txt = string.Empty;
     }
 
     // Cached after the first lookup; a null result is not cached, so the next load looks it up

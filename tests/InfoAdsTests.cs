@@ -38,6 +38,7 @@ public abstract class HcTest : GameTest, IDisposable
 	{
 		HcAds.manager.OnAdsStatus -= Status;
 		DataManager.SaveData.HowManyTimeOpenApp = launches;
+		PlayerPrefs.SetString(HCINFO_SETTING.PP_DATA, "");
 	}
 
 	void Status(int id, adsType t, adsStatus s) => UnityEngine.Debug.Log($"status {id} {t} {s}");
