@@ -7,21 +7,18 @@ namespace UnityEngine
     public partial class AudioClip : Object
     {
         public float length { get; private set; }
-        public int frequency { get; private set; }
         public bool UnloadAudioData() => true;
-        public bool LoadAudioData() => true;
         internal static AudioClip FromWav(string name, byte[] wav)
         {
             int channels = BitConverter.ToInt16(wav, 22), rate = BitConverter.ToInt32(wav, 24), bits = BitConverter.ToInt16(wav, 34);
-            return new AudioClip { name = name, frequency = rate, length = BitConverter.ToInt32(wav, 40) / (float)Math.Max(1, rate * channels * bits / 8) };
+            return new AudioClip { name = name, length = BitConverter.ToInt32(wav, 40) / (float)Math.Max(1, rate * channels * bits / 8) };
         }
     }
 
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, playOnAwake = true, mute;
-        public float volume = 1f;
+        public bool loop, playOnAwake = true;
         float startedAt = -1f;
         public bool isPlaying => startedAt >= 0 && clip != null && (loop || Time.unscaledTime < startedAt + clip.length);
         public void Play()
@@ -48,8 +45,6 @@ namespace UnityEngine.Audio
     }
     public partial class AudioMixerSnapshot : Object
     {
-        public AudioMixer audioMixer;
-        public void TransitionTo(float timeToReach) => Debug.Log($"Mixer to snapshot {name}");
     }
 }
 
@@ -71,7 +66,6 @@ namespace UnityEngine
     public static partial class RemoteSettings
     {
         public static float GetFloat(string key, float defaultValue = 0f) => defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => defaultValue;
     }
 }
 
@@ -82,7 +76,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name => Engine.SceneName(buildIndex);
-        public bool IsValid() => buildIndex >= 0;
     }
     public static partial class SceneManager
     {

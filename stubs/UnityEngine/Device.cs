@@ -23,7 +23,6 @@ namespace UnityEngine
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDeltaTime * timeScale;
         public static float unscaledDeltaTime => 1f / 60f;
         public static float unscaledTime => unscaled;
-        public static float realtimeSinceStartup => unscaled;
         internal static void Reset() { frameTime = fixedTimeValue = unscaled = 0; frameCount = 0; timeScale = 1f; }
         internal static void BeginFrame() { frameCount++; unscaled += unscaledDeltaTime; frameTime += unscaledDeltaTime * timeScale; }
         internal static void BeginFixed() { fixedTimeValue += fixedDeltaTime; inFixed = true; }
@@ -62,7 +61,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
-        public static bool isEditor => false;
         public static SystemLanguage systemLanguage =>
             (Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("ja") ? SystemLanguage.Japanese : SystemLanguage.English;
         public static string persistentDataPath
@@ -78,14 +76,12 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-        public static int targetFrameRate { get; set; } = 60;
     }
 
     public static partial class SystemInfo
     {
         public static string operatingSystem => "Android OS (stand-in)";
         public static bool supportsVibration => true;
-        public static string deviceUniqueIdentifier => "standin-device";
     }
 
     public static partial class Handheld
@@ -117,8 +113,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void Save() { }
     }
 
     public static partial class Screen

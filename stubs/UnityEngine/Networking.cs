@@ -29,8 +29,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public bool isNetworkError => responseCode == 0 && isDone;
-        public bool isHttpError => responseCode >= 400;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };

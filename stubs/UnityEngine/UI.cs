@@ -54,7 +54,7 @@ namespace UnityEngine.UI
     }
     public partial class Dropdown : Selectable
     {
-        public class OptionData { public string text; public Sprite image; }
+        public class OptionData { public string text; }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
         public List<OptionData> options = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
@@ -68,12 +68,12 @@ namespace UnityEngine.UI
         public void RefreshShownValue() => captionText = m_Value >= 0 && m_Value < options.Count ? options[m_Value].text : "";
     }
     public class Canvas : Behaviour { }
-    public class CanvasGroup : Component { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
+    public class CanvasGroup : Component { public float alpha = 1f; }
 }
 
 namespace TMPro
 {
-    public class TMP_Text : UnityEngine.UI.MaskableGraphic { public string text = ""; public float fontSize = 36; }
+    public class TMP_Text : UnityEngine.UI.MaskableGraphic { public string text = ""; }
     public class TextMeshProUGUI : TMP_Text { }
 }
 
@@ -86,10 +86,7 @@ namespace UnityEngine
         public List<AnimatorEvent> events = new List<AnimatorEvent>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         public static int StringToHash(string name) { unchecked { int h = 23; foreach (var ch in name) h = h * 31 + ch; return h; } }
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) { bools[id] = value; Fire(id, value ? "true" : "false"); }
-        public bool GetBool(int id) => bools.TryGetValue(id, out var b) && b;
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => Fire(id, "");
         void OnEnable() { foreach (var e in events.Where(e => e.parameter == "")) Schedule(e); }
         void Fire(int id, string value)
@@ -113,7 +110,7 @@ namespace UnityEngine
         }
         internal Material shownMaterial => instance ?? sharedMaterial;
     }
-    public partial class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; public bool flipX, flipY; }
+    public partial class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; public bool flipX; }
     public partial class MeshRenderer : Renderer { }
 
     public partial class Material : Object
@@ -121,11 +118,8 @@ namespace UnityEngine
         public Shader shader;
         internal readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source.floats) floats[p.Key] = p.Value; }
         Material() { }
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
-        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out var v) ? v : 0f;
     }
 
     public partial class Shader : Object
