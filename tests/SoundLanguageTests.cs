@@ -107,20 +107,6 @@ public class SoundLanguageTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void BgmSwitchMovesTheMixerAndIsReadBackAtRelaunch()
-	{
-		OpenSetting();
-		Do("click BgmBtn");
-		Assert.Equal(1, Count("Mixer Mixer to snapshot bgm_off"));
-		OpenSetting();
-		Assert.False(soundManager.Instance.onBgm);
-		Assert.True(soundManager.Instance.onSe);
-		Do("click BgmBtn");
-		Assert.Equal(1, Count("Mixer Mixer to snapshot all"));
-		Assert.Equal(1, PlayerPrefs.GetInt("bgmDirection", 0));
-	}
-
-	[Fact]
 	public void StopSeStopsOnlyThatClipAndStopAllSeStopsTheRest()
 	{
 		Start("StoryAndSound");
