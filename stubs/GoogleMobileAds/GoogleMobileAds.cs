@@ -1,6 +1,6 @@
 // Stand-in for the AdMob SDK (GoogleMobileAds.Api): a plain ad service that loads, shows and closes ads on game time.
 using System;
-using System.Collections.Generic;
+using System.Collections;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -57,10 +57,8 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            Debug.Log("AdMob interstitial shown: " + adUnitId);
-            AdService.After(AdService.SHOW_SECONDS, () =>
+            AdService.Show("interstitial", adUnitId, () =>
             {
-                Debug.Log("AdMob interstitial closed: " + adUnitId);
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
         }
@@ -101,10 +99,8 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            Debug.Log("AdMob reward video shown: " + adUnitId);
-            AdService.After(AdService.SHOW_SECONDS, () =>
+            AdService.Show("reward video", adUnitId, () =>
             {
-                Debug.Log("AdMob reward video closed: " + adUnitId);
                 if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
@@ -119,7 +115,6 @@ namespace GoogleMobileAds.Api
 
         static AdService current;
         internal readonly RewardBasedVideoAd rewardVideo = new RewardBasedVideoAd();
-        readonly List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
 
         public static AdService Current
         {
@@ -138,18 +133,24 @@ namespace GoogleMobileAds.Api
 
         public static void After(float seconds, Action action)
         {
-            Current.pending.Add(new KeyValuePair<float, Action>(Time.time + seconds, action));
+            Current.StartCoroutine(Wait(seconds, action));
         }
 
-        void Update()
+        static IEnumerator Wait(float seconds, Action action)
         {
-            for (int i = 0; i < pending.Count; i++)
+            yield return new WaitForSeconds(seconds);
+            action();
+        }
+
+        // Logs the ad on screen, then closes it after SHOW_SECONDS.
+        public static void Show(string kind, string adUnitId, Action closed)
+        {
+            Debug.Log("AdMob " + kind + " shown: " + adUnitId);
+            After(SHOW_SECONDS, () =>
             {
-                if (Time.time < pending[i].Key) continue;
-                var action = pending[i].Value;
-                pending.RemoveAt(i--);
-                action();
-            }
+                Debug.Log("AdMob " + kind + " closed: " + adUnitId);
+                closed();
+            });
         }
     }
 }
