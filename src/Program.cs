@@ -38,6 +38,16 @@ public static class Program
 	{
 		var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0) return true;
+		try { return Run(a); }
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			Engine.Log("Bad command " + line.Trim() + ": " + e.Message);
+			return true;
+		}
+	}
+
+	static bool Run(string[] a)
+	{
 		float Number(int i) => float.Parse(a[i], CultureInfo.InvariantCulture);
 		switch (a[0])
 		{

@@ -20,6 +20,13 @@ public class langDefaultTxtLoader : MonoBehaviour
   private void Start()
   {
     languageManager.Instance.OnChangeLangage += this.changeLang;
+    changeLang(languageManager.Instance.langage, languageManager.Instance.langageIdx);
+  }
+
+  private void OnDestroy()
+  {
+    // On quit the manager may already be gone.
+    if (languageManager.Instance != null) languageManager.Instance.OnChangeLangage -= this.changeLang;
   }
 
   public void changeLang(SystemLanguage lang, int langIdx)

@@ -33,6 +33,12 @@ public class langageDropDown : MonoBehaviour
     languageManager.Instance.OnChangeLangage += this.changeLangEvent;
   }
 
+  private void OnDestroy()
+  {
+    // On quit the manager may already be gone.
+    if (languageManager.Instance != null) languageManager.Instance.OnChangeLangage -= this.changeLangEvent;
+  }
+
   private void valueChange(int targetIdx)
   {
     // Re-selecting the current option stages nothing.

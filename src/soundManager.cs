@@ -129,6 +129,7 @@ public class soundManager : SingletonMonoBehaviour<soundManager>
 
         currentSnapshots[0] = onBgm ? getSnapShot(snapShotState.all) : getSnapShot(snapShotState.bgm_off);
         currentBgm = defaultBgmName;
+        Mixer.TransitionToSnapshots(currentSnapshots, directionWeights, 0f);
     }
 
     private void Update()

@@ -128,7 +128,7 @@ public class InfoAdsTests : HcTest, IClassFixture<HcServerFixture>
 		Do("wait 1");
 		for (int i = 0; i < 5; i++) Do("click InterBtn", "wait 0.2", "click InterCloseBtn", "wait 0.1");
 		Assert.Equal(Others.Append("2").Select(a => a + " / False"), Lines(" / "));
-		Assert.Equal(2, PlayerPrefs.GetInt(HCADS_SETTING.PP_INTER_COUNT));
+		Assert.Equal(3, PlayerPrefs.GetInt(HCADS_SETTING.PP_INTER_COUNT));
 	}
 
 	[Fact]

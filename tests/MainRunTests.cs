@@ -24,6 +24,7 @@ public class MainRunTests : GameTest
 		Assert.Equal(GameStatus.TITLE, Status);
 		Assert.NotNull(Find<TitleAnimation>());
 		Do("wait 6");
+		Assert.True(Find<BrushEnemy>().transform.position.y > Find<WaveBar>().transform.position.y);
 		Assert.Equal(GameStatus.PLAYING, Status);
 		Assert.Equal(1, Count("Analytics game_start"));
 		var score = ScoreManager.Instance.score.Value;

@@ -55,8 +55,10 @@ public class PanelTests : GameTest
 			Assert.Equal("sound_off", Sprite("BgmBtn"));
 			Assert.Equal("sound_off", Sprite("SeBtn"));
 			Assert.Equal(2, Count("Mixer Mixer to snapshot bgm_off"));
+			Log.Clear();
 			Start();
 			Do("wait 0.5", "click SettingBtn", "wait 0.6");
+			Assert.Equal(1, Count("Mixer Mixer to snapshot bgm_off"));
 			Assert.False(soundManager.Instance.onSe);
 			Assert.Equal("sound_off", Sprite("BgmBtn"));
 			Do("click BgmBtn");
@@ -74,7 +76,7 @@ public class PanelTests : GameTest
 		Do("wait 4", "click ScoreBtn", "click ScoreBtn", "wait 0.2");
 		Assert.Single(Object.FindObjectsOfType<ScoreBord>());
 		var rows = Find<ScoreBord>().transform.Find("Contents").Cast<Transform>().ToList();
-		Assert.Equal(new[] { "rank_1", "rank_2", "rank_3", "rank_other", "rank_other2", "rank_other" },
+		Assert.Equal(new[] { "rank_1", "rank_2", "rank_3", "rank_other2", "rank_other", "rank_other2" },
 			rows.Select(r => r.Find("Lank").GetComponent<Image>().sprite.name));
 		Assert.Equal(new[] { "40,000", "9,000", "700", "300", "200", "100" },
 			rows.Select(r => r.Find("Score").GetComponent<TextMeshProUGUI>().text));

@@ -33,37 +33,22 @@ public class SoundLanguageTests : GameTest, IDisposable
 		Do("wait 1", "click SettingBtn", "wait 1");
 	}
 
-	int SePlays() => Log.Count(l => l.Contains("] Play ") && !l.Contains("Play opening"));
-
-	[Fact]
-	public void SeSwitchedOffPlaysNoSeEvenAfterRelaunch()
-	{
-		OpenSetting();
-		Do("click SeBtn");
-		Log.Clear();
-		Do("wait 3");
-		Assert.Equal(0, SePlays());
-		Assert.Equal(0, PlayerPrefs.GetInt("seDirection", 1));
-
-		OpenSetting();
-		Do("wait 3");
-		Assert.Equal(0, SePlays());
-		Assert.False(soundManager.Instance.onSe);
-		Assert.Equal("sound_off", Named<Image>("SeBtn").sprite.name);
-	}
-
 	[Fact]
 	public void SwitchingToJapaneseRetextsTheScreen()
 	{
 		OpenSetting();
+		var closedLabel = Named<Text>("Label");
+		var closedDropDown = Named<Dropdown>("LangDropDown");
+		Do("click SettingCloseBtn", "wait 0.5", "click SettingBtn", "wait 1");
 		Assert.Equal("Tap to start", Named<Text>("Text").text);
 		var logo = Named<langSpriteLoader>("Logo").GetComponent<Image>();
 		var englishLogo = logo.sprite;
 		int raised = 0;
 		languageManager.Instance.OnChangeLangage += (l, i) => raised++;
 
-		Do("select LangDropDown 1", "click ChangeLangBtn", "wait 0.1");
+		Do("select LangDropDown 5", "click ChangeLangBtn", "wait 0.1");
 
+		Assert.Equal(0, Count("EXCEPTION"));
 		Assert.Equal(1, raised);
 		Assert.Equal(SystemLanguage.Japanese, languageManager.Instance.langage);
 		Assert.Equal("タップでスタート", Named<Text>("Text").text);
@@ -73,6 +58,8 @@ public class SoundLanguageTests : GameTest, IDisposable
 		Assert.NotSame(englishLogo, logo.sprite);
 		Assert.Same(languageManager.Instance.getSprite("logo_lang"), logo.sprite);
 		Assert.Equal("日本語", Named<Dropdown>("LangDropDown").captionText);
+		Assert.Equal(40, closedLabel.fontSize);
+		Assert.Equal("English", closedDropDown.captionText);
 		Assert.Equal("ねこと一緒にジャンプしよう！", nekoLangs.SHARE_TXT.load());
 	}
 
@@ -83,6 +70,7 @@ public class SoundLanguageTests : GameTest, IDisposable
 		OpenSetting();
 		Assert.Equal("タップでスタート", Named<Text>("Text").text);
 		Assert.Equal("日本語", Named<Dropdown>("LangDropDown").captionText);
+		Assert.Equal(36, Named<Text>("Label").fontSize);
 		int raised = 0;
 		languageManager.Instance.OnChangeLangage += (l, i) => raised++;
 

@@ -171,7 +171,7 @@ namespace HcAds
 							interCounter = 0;
 						}
 						meta = metas.contents.FirstOrDefault(x => x.appID == interContents.contents[interCounter].appID);
-						if (meta.appID > 0)
+						if (!(meta.appID == 0 || meta.appID == HcInfo.HCINFO_SETTING.MY_APP_ID || string.IsNullOrEmpty(meta.androidUrl)))
 						{
 							interContent = interContents.contents[interCounter];
 							break;								

@@ -26,8 +26,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class InterstitialAd
@@ -101,7 +99,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             AdService.Show("reward video", adUnitId, () =>
             {
-                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
         }

@@ -135,7 +135,6 @@ namespace UnityEngine
 
     public partial class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public static Camera main => Engine.components.OfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.isActiveAndEnabled);
         public float aspect => (float)Screen.width / Screen.height;

@@ -16,7 +16,7 @@ namespace UnityEngine.Networking
         public void Dispose() { }
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
-    public class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public partial class UnityWebRequest : IDisposable
     {
@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
         public int timeout;
         public long responseCode { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get; private set; }
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
@@ -51,9 +50,8 @@ namespace UnityEngine.Networking
                 if (responseCode >= 400) error = "HTTP/1.1 " + responseCode;
             }
             catch (Exception e) { responseCode = 0; error = (e.InnerException ?? e).Message; }
-            isDone = true;
             Debug.Log($"HTTP {method} {url} -> {(error ?? responseCode.ToString())}");
-            return new UnityWebRequestAsyncOperation { webRequest = this };
+            return new UnityWebRequestAsyncOperation();
         }
 
         public void Dispose() { }

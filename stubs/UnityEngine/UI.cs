@@ -44,7 +44,6 @@ namespace UnityEngine.UI
     public partial class Text : MaskableGraphic { public string text = ""; public Font font; public int fontSize = 14; }
     public class Selectable : EventSystems.UIBehaviour
     {
-        public bool interactable = true;
         public Image image => GetComponent<Image>();
     }
     public partial class Button : Selectable
@@ -63,7 +62,7 @@ namespace UnityEngine.UI
         public int value
         {
             get => m_Value;
-            set { if (m_Value == value) return; m_Value = value; RefreshShownValue(); onValueChanged.Invoke(value); }
+            set { value = Mathf.Clamp(value, 0, options.Count - 1); if (m_Value == value) return; m_Value = value; RefreshShownValue(); onValueChanged.Invoke(value); }
         }
         public void RefreshShownValue() => captionText = m_Value >= 0 && m_Value < options.Count ? options[m_Value].text : "";
     }
