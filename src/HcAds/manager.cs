@@ -132,6 +132,12 @@ namespace HcAds
 			yield return StartCoroutine(showInterView(appID, callBack));
 		}
 
+		// This app itself, a missing meta (appID 0) or an app without an Android URL is not shown.
+		private static bool isNotShowableInter(hcAdsMeta meta)
+		{
+			return meta.appID == 0 || meta.appID == HcInfo.HCINFO_SETTING.MY_APP_ID || string.IsNullOrEmpty(meta.androidUrl);
+		}
+
 		//呼び出し先の実装
 		private IEnumerator showInterView(int appID, Action<int,bool> callBack = null)
 		{
@@ -161,7 +167,7 @@ namespace HcAds
 				}
 				meta = metas.contents.FirstOrDefault(x => x.appID == interContents.contents[interCounter].appID);
 				interContent = interContents.contents[interCounter];
-				if (meta.appID == 0 || meta.appID == HcInfo.HCINFO_SETTING.MY_APP_ID || string.IsNullOrEmpty(meta.androidUrl))
+				if (isNotShowableInter(meta))
 				{
 					while (true)
 					{
@@ -171,7 +177,7 @@ namespace HcAds
 							interCounter = 0;
 						}
 						meta = metas.contents.FirstOrDefault(x => x.appID == interContents.contents[interCounter].appID);
-						if (!(meta.appID == 0 || meta.appID == HcInfo.HCINFO_SETTING.MY_APP_ID || string.IsNullOrEmpty(meta.androidUrl)))
+						if (!isNotShowableInter(meta))
 						{
 							interContent = interContents.contents[interCounter];
 							break;								
