@@ -106,9 +106,10 @@ public class Continue : MonoBehaviour {
 	{
 		Analytics.CustomEvent ("continue_offer");
 
-		// With no video ready, the panel stays open until the error dialog is closed, and closing
-		// it skips.
+		// With no video ready, the countdown stops and the panel stays open until the error dialog
+		// is closed, and closing it skips.
 		if (AdsManager.Instance.VideoIsReady == false) {
+			StopAllCoroutines ();
 			yesNobox yn = yesNobox.Create ();
 			yn.setText ("広告を取得できませんでした。", "閉じる", null);
 			yn.OnClickYes += ClickSkipBtn;

@@ -48,6 +48,7 @@ public class ItemCutInAnime : MonoBehaviour {
 	}
 
 	void EndAnimation() {
+		OnEndAnime();
 		Destroy(gameObject);
 	}
 

@@ -15,13 +15,13 @@ public static class ListEx {
   /// <returns>result</returns>
   public static List<T> Shuffle<T>(this List<T> list)
   {
-    // Shuffles in place and returns the same list, swapping every index with a random one from the
-    // whole range. An empty list comes back unchanged.
+    // Shuffles in place and returns the same list, swapping every index with a random one from
+    // itself to the end, so every order is equally likely. An empty list comes back unchanged.
     for (int i = 0; i < list.Count; i++)
     {
       T val = list[i];
       // ランダムにインデックスを決定
-      var rnd = Random.Range(0, list.Count);
+      var rnd = Random.Range(i, list.Count);
       // 決まったインデックスの要素と現在値を入替
       list[i] = list[rnd];
       list[rnd] = val;

@@ -25,6 +25,8 @@ public class PlayerJump : MonoBehaviour
 	float boostDuration = 1f;
 	float boostDurationWhenDropped = 2f;
 	float boostForceInpulseForSpring = 40f;
+	// Spring, boost and dropped jumps not yet ended; isBoost ends with the last of them.
+	int boostCount = 0;
     Coroutine FallDownCoroutine = null;
 
 	void Start()
@@ -92,6 +94,7 @@ public class PlayerJump : MonoBehaviour
 	IEnumerator springJump()
 	{
 		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("super_jump", soundManger_clipState.SE);
+		this.boostCount++;
 		this.isBoost.Value = true;
 
 		JumpAnim();
@@ -99,8 +102,8 @@ public class PlayerJump : MonoBehaviour
 		this.rigidbody2d_.velocity = Vector2.zero;
 		this.rigidbody2d_.AddForce(new Vector2(0, this.boostForceInpulseForSpring), ForceMode2D.Impulse);
 		yield return new WaitForSeconds(this.boostDuration);
-		// The barrier keeps isBoost true, so the timed end must not clear it.
-		if (this.isUseBarria == false)
+		// The barrier or another running jump keeps isBoost true, so the timed end must not clear it.
+		if (--this.boostCount == 0 && this.isUseBarria == false)
 		{
 			this.isBoost.Value = false;
 		}
@@ -109,6 +112,7 @@ public class PlayerJump : MonoBehaviour
     IEnumerator bJump()
 	{
 		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("imo", soundManger_clipState.SE);
+        this.boostCount++;
         this.isBoost.Value = true;
 
         JumpAnim();
@@ -126,6 +130,7 @@ public class PlayerJump : MonoBehaviour
 	IEnumerator droppedJump()
 	{
 		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("imo", soundManger_clipState.SE);
+		this.boostCount++;
 		this.isBoost.Value = true;
 		// Jumping is enabled again because the player may have been knocked out before this jump.
 		this.isAbleToJump.Value = true;
@@ -183,7 +188,7 @@ public class PlayerJump : MonoBehaviour
 
 	void boostEnd()
 	{
-		if (this.isUseBarria == false)
+		if (--this.boostCount == 0 && this.isUseBarria == false)
 		{
 			this.isBoost.Value = false;
 		}

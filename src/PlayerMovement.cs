@@ -35,8 +35,8 @@ public class PlayerMovement : MonoBehaviour
 	void Move()
 	{
 		var horizontal = UnityEngine.Input.acceleration.x;
-		// Tilt x is roughly -1 to 1. At 400 and 60 fps, full tilt gives about 6.7 units per
-		// second.
-		this.rigidBody2d.velocity = new Vector2(horizontal * this.moveSpeed * Time.deltaTime, this.rigidBody2d.velocity.y);
+		// Tilt x is roughly -1 to 1. moveSpeed was tuned as a step per frame at 60 fps, so full tilt
+		// gives moveSpeed / 60 units per second (about 6.7 at 400) at any frame rate.
+		this.rigidBody2d.velocity = new Vector2(horizontal * this.moveSpeed / 60f, this.rigidBody2d.velocity.y);
 	}
 }

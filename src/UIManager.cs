@@ -59,8 +59,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
     {
         base.Awake();
         DontDestroyOnLoad(this.gameObject);
-        // The status subscription is made on every load of the "Main" scene. AddTo ties it to this
-        // persistent object, so reloading Main stacks one more subscription each time.
+        // The status subscription is made on every load of the "Main" scene. AddTo ties it to that
+        // scene's GameManager, so it ends when a reload of Main destroys the old one.
         SceneManager.sceneLoaded += (s, mode) =>
         {
             if (s.name != "Main")
@@ -73,7 +73,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 .Subscribe(x =>
                 {
                     UIWhatShouldBeActiveOnlyDirection(x);
-                }).AddTo(this.gameObject);
+                }).AddTo(GameManager.Instance.gameObject);
         };
 
         // Applies the default status once, so the panels are in a consistent state before any

@@ -9,7 +9,7 @@ public class WaveBarBase : MonoBehaviour, ILevelBar {
 
 	public bool IsActive {
 		get {
-			return HideDispose == null && gameObject.activeInHierarchy;
+			return HideDispose != null && gameObject.activeInHierarchy;
 		}
 	}
 

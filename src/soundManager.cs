@@ -174,9 +174,8 @@ public class soundManager : SingletonMonoBehaviour<soundManager>
 
     public void PlayBgm(string name, soundManger_clipState state = soundManger_clipState.BGM, bool isLoop = true )
     {
-        // The guard compares the playing clip with currentBgm, not with the name asked for. Once a
-        // BGM is playing, another name is ignored until StopBgm clears currentBgm.
-        if (bgmSource.clip != null && bgmSource.clip.name == currentBgm)
+        // The BGM asked for is already set, so it goes on without restarting.
+        if (bgmSource.clip != null && bgmSource.clip.name == name)
         {
             return;
         }
@@ -205,11 +204,10 @@ public class soundManager : SingletonMonoBehaviour<soundManager>
         AudioClip clip = getClips(state).getSouce(name);
         if (clip == null)
         {
-            // Falls back to the other clip set for the same sound and logs that the wrong set was
-            // used.
-            clip = getClips((state == soundManger_clipState.BGM ?  soundManger_clipState.BGM_PRELOAD : soundManger_clipState.SE_PRELOAD)).getSouce(name);
+            // Falls back to the other BGM clip set and logs that the wrong set was used.
+            clip = getClips((state == soundManger_clipState.BGM ?  soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM)).getSouce(name);
 
-            Debug.LogError((state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.SE_PRELOAD).ToString() + " 用のサウンドを参照してるよ");
+            Debug.LogError((state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM).ToString() + " 用のサウンドを参照してるよ");
         }
         if (clip == null)
         {

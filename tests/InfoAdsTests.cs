@@ -132,6 +132,21 @@ public class InfoAdsTests : HcTest, IClassFixture<HcServerFixture>
 	}
 
 	[Fact]
+	public void InterstitialPassesOverAppsWithoutMetaAndReportsWhenNoneIsLeft()
+	{
+		Start("HcAds");
+		Do("wait 1", "click InterBtn", "wait 0.2", "click InterCloseBtn", "wait 0.1");
+		var metas = HcAds.manager.Instance.metas;
+		metas.contents = metas.contents.Where(m => m.appID != 3).ToArray();
+		Do("click InterBtn", "wait 0.2", "click InterCloseBtn", "wait 0.1");
+		metas.contents = metas.contents.Where(m => m.appID == HCINFO_SETTING.MY_APP_ID).ToArray();
+		Do("click InterBtn", "wait 0.2");
+		Assert.Equal(new[] { "2 / False", "5 / False" }, Lines(" / "));
+		Assert.Equal("status -1 interstitial error", Lines("status").Last());
+		Assert.Equal(0, Count("EXCEPTION"));
+	}
+
+	[Fact]
 	public void MainFooterShowsIconsThatOpenTheirApp()
 	{
 		DataManager.SaveData.HowManyTimeOpenApp = 1;
@@ -176,10 +191,12 @@ public class InfoAdsOfflineTests : HcTest
 		Assert.Null(Find<wallView>());
 	}
 
-	[Fact]
-	public void KeptAnswerIsUsedWhenServerIsDown()
+	[Theory]
+	[InlineData("English")]
+	[InlineData("")]
+	public void KeptAnswerIsUsedWhenServerIsDown(string lang)
 	{
-		PlayerPrefs.SetString(HCINFO_SETTING.PP_DATA, "{\"InfoVer\":2,\"ShareTxt\":\"kept\",\"DefaultLang\":\"English\",\"LangDatas\":[\"English\"]}");
+		PlayerPrefs.SetString(HCINFO_SETTING.PP_DATA, "{\"InfoVer\":2,\"ShareTxt\":\"kept\",\"DefaultLang\":\"" + lang + "\",\"LangDatas\":[\"" + lang + "\"]}");
 		Start("HcAds");
 		Do("wait 1");
 		Assert.StartsWith("kept\n", ShareText);

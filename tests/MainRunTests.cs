@@ -15,6 +15,9 @@ public class MainRunTests : GameTest
 		Do("wait 6");
 	}
 
+	// Where the cat is after the next physics step, so that a fast cat meets what is put there.
+	Vector3 Ahead => Cat.position + (Vector3)(Cat.GetComponent<Rigidbody2D>().velocity * Time.fixedDeltaTime);
+
 	void EnemyOnCat() => Find<SimpleEnemy>().transform.position = Cat.position;
 
 	[Fact]
@@ -35,15 +38,39 @@ public class MainRunTests : GameTest
 	}
 
 	[Fact]
-	public void SpringLaunchesTheCat()
+	public void SpringLaunchesTheCatPastThreeHighScoreBars()
 	{
-		Play();
+		Play(0.3f, 0.2f, 0.1f);
 		SpringItem spring = null;
 		for (int i = 0; i < 20 && (spring = Find<SpringItem>()) == null; i++) Do("wait 0.5");
 		Cat.position = spring.transform.position;
 		Do("wait 0.1");
 		Assert.True(Cat.GetComponent<Rigidbody2D>().velocity.y > 30);
 		Assert.Equal("spring_end", spring.GetComponent<SpriteRenderer>().sprite.name);
+		for (int i = 0; i < 100 && Find<HighScoreWaveBar>() == null; i++) Do("wait 0.02");
+		Do("wait 0.1");
+		Assert.Equal(3, Object.FindObjectsOfType<HighScoreWaveBar>().Length);
+	}
+
+	[Fact]
+	public void OverlappingBoostsAndSpringKeepTheCatSafeUntilTheLastEnds()
+	{
+		Start();
+		Do("wait 1");
+		var boost = Find<PlayerJump>().isBoost;
+		var item = Find<JumpItem>().gameObject;
+		var second = Object.Instantiate(item);
+		second.SetActive(false);
+		Cat.position = item.transform.position;
+		Do("wait 1.5");
+		second.transform.position = Ahead;
+		second.SetActive(true);
+		Do("wait 0.5");
+		Object.Instantiate(Resources.Load<GameObject>("Main/SpringItem"), Ahead, Quaternion.identity);
+		Do("wait 1.5");
+		Assert.True(boost.Value);
+		Do("wait 1.5");
+		Assert.False(boost.Value);
 	}
 
 	[Fact]

@@ -132,10 +132,13 @@ public class PanelTests : GameTest
 		Find<Player>().transform.position = GameObject.Find("VideoPlay").transform.position;
 		Do("wait 0.1", "click YesBtn");
 		for (var i = 0; i < 300 && Find<ItemCutInAnime>() == null; i++) Do("wait 0.01");
+		var ended = 0;
+		Find<ItemCutInAnime>().OnEndAnime += () => ended++;
 		var seen = Enumerable.Range(0, 4).Select(_ => { var s = Sprite("Item"); Do("wait 0.15"); return s; });
 		Assert.Equal(new[] { "item_1", "item_2", "item_3", "item_1" }, seen);
 		Do("wait 1");
 		Assert.Null(Find<ItemCutInAnime>());
+		Assert.Equal(1, ended);
 	}
 
 	[Fact]

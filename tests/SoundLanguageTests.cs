@@ -82,6 +82,16 @@ public class SoundLanguageTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void OtherDeviceLanguageShowsEnglish()
+	{
+		Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
+		OpenSetting();
+		Assert.Equal(SystemLanguage.English, languageManager.Instance.langage);
+		Assert.Equal("Tap to start", Named<Text>("Text").text);
+		Assert.Equal("English", Named<Dropdown>("LangDropDown").captionText);
+	}
+
+	[Fact]
 	public void SeTurnedOffWhileQueuedStillPlaysOnceBackOn()
 	{
 		OpenSetting();

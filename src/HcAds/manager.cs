@@ -132,10 +132,10 @@ namespace HcAds
 			yield return StartCoroutine(showInterView(appID, callBack));
 		}
 
-		// This app itself, a missing meta (appID 0) or an app without an Android URL is not shown.
+		// An app with no meta, this app itself, a meta with appID 0 or an app without an Android URL is not shown.
 		private static bool isNotShowableInter(hcAdsMeta meta)
 		{
-			return meta.appID == 0 || meta.appID == HcInfo.HCINFO_SETTING.MY_APP_ID || string.IsNullOrEmpty(meta.androidUrl);
+			return meta == null || meta.appID == 0 || meta.appID == HcInfo.HCINFO_SETTING.MY_APP_ID || string.IsNullOrEmpty(meta.androidUrl);
 		}
 
 		//呼び出し先の実装
@@ -169,8 +169,15 @@ namespace HcAds
 				interContent = interContents.contents[interCounter];
 				if (isNotShowableInter(meta))
 				{
+					int tries = 0;
 					while (true)
 					{
+						// Every entry has been looked at and none can be shown.
+						if (++tries >= interContents.contents.Length)
+						{
+							meta = null;
+							break;
+						}
 						interCounter++;
 						if (interCounter >= interContents.contents.Length)
 						{

@@ -105,10 +105,12 @@ namespace HcInfo
 			Info.ShareUrl_Ios 	= Data.ShareUrl_Ios;
 			Info.ShareUrl_Android = Data.ShareUrl_Android;
 			Info.HcAdsGetUrl 		= Data.HcAdsGetUrl;
-			Info.DefaultLang		= (SystemLanguage) Enum.Parse (typeof(SystemLanguage), Data.DefaultLang);
+			//空や未知の言語名はデフォルトの言語のまま
+			SystemLanguage lang;
+			if (Enum.TryParse (Data.DefaultLang, out lang)) Info.DefaultLang = lang;
 			Info.LangDatas 			= new SystemLanguage[Data.LangDatas.Length];
 			for (int i = 0; i < Info.LangDatas.Length; i ++) {
-				Info.LangDatas[i] = (SystemLanguage)Enum.Parse (typeof(SystemLanguage), Data.LangDatas[i]);
+				Info.LangDatas[i] = Enum.TryParse (Data.LangDatas[i], out lang) ? lang : Info.DefaultLang;
 			}
 
 			Resources.UnloadUnusedAssets ();

@@ -61,8 +61,10 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
+        // The language of LANG (ja_JP.UTF-8 gives Japanese, fr_FR.UTF-8 French); English when it names none.
         public static SystemLanguage systemLanguage =>
-            (Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("ja") ? SystemLanguage.Japanese : SystemLanguage.English;
+            Enum.TryParse(System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.NeutralCultures)
+                .FirstOrDefault(c => c.Name == (Environment.GetEnvironmentVariable("LANG") ?? "").Split('_', '.', '@')[0])?.EnglishName, out SystemLanguage l) ? l : SystemLanguage.English;
         public static string persistentDataPath
         {
             get

@@ -131,12 +131,12 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
   private void initarize(int idx)
   {
     this.langageIdx = idx;
-    // With -1 the device language is used as is; getLangageIdx then throws if it is not in
-    // ALL_LANGAGE.
+    // With -1 the device language is used; one not in ALL_LANGAGE falls back to the first.
     this.langage = this.langageIdx == -1 ? Application.systemLanguage : valsara.lang.langGrobalSetting.ALL_LANGAGE[this.langageIdx];
     if (this.langageIdx == -1)
     {
       this.langageIdx = getLangageIdx(langage);
+      this.langage = getLangageType(this.langageIdx);
     }
     // Syncing the staged index makes a button press without a new choice do nothing.
     this.nextTargetLangIdx = langageIdx;
@@ -221,8 +221,8 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
   
   private int getLangageIdx(SystemLanguage lang)
   {
-    // First throws when the language is not in ALL_LANGAGE.
-    return valsara.lang.langGrobalSetting.ALL_LANGAGE.Select((p, i) => new { Content = p, Index = i }).Where(ano => ano.Content == lang).Select(ano => ano.Index).First();
+    // A language not in ALL_LANGAGE gives 0, the first one.
+    return valsara.lang.langGrobalSetting.ALL_LANGAGE.Select((p, i) => new { Content = p, Index = i }).Where(ano => ano.Content == lang).Select(ano => ano.Index).FirstOrDefault();
   }
 
   private SystemLanguage getLangageType(int idx)
