@@ -17,7 +17,7 @@ public class AutoBulletItem : ItemBase, IUsableItem {
 		}
 		else {
 			var playerTransform = player.gameObject.transform;
-			foreach (Transform child in playerTransform.transform) {
+			foreach (Transform child in playerTransform) {
 				playerJump = child.GetComponent<PlayerAttack>();
 				if (playerJump != null) {
 					playerJump.AutoBulletActive(true, EFFECT_TIME);

@@ -13,7 +13,6 @@ public class BulletPool : ObjectPool<BulletBase>
 	}
 
 	protected override BulletBase CreateInstance() {
-		var bullet = GameObject.Instantiate(Prefab);
-		return bullet;
+		return GameObject.Instantiate(Prefab);
 	}
 }

@@ -54,7 +54,7 @@ public class Continue : MonoBehaviour {
 		}
 		GameObject prefab = Resources.Load<GameObject> (RESOUCES_PREFAB_PATH);
 		GameObject obj = GameObject.Instantiate (prefab,parent.transform,false);
-		intc = obj.GetComponent<Continue>() as Continue;
+		intc = obj.GetComponent<Continue>();
 		return intc;
 	}
 

@@ -17,9 +17,8 @@ public class ItemObjectPool {
 		if (obj != null) return obj;
 
 		obj = GameObject.Instantiate(Prefab);
-		var returnObj = obj.GetComponent<ItemBase>();
 
-		Objs.Add(returnObj);
-		return returnObj;
+		Objs.Add(obj);
+		return obj;
 	}
 }

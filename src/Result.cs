@@ -64,7 +64,7 @@ public class Result : MonoBehaviour
 
     private void ClickScoreBtn()
     {
-        var script = ScoreBord.CreateAndShow(GameOverCanvas.gameObject);
+        var script = ScoreBord.CreateAndShow(GameOverCanvas);
         // Nothing extra happens on close; the board removes itself once its close animation ends.
         script.OnClickClose += () => { }; 
     }

@@ -94,8 +94,7 @@ public static class localSave {
     DecryptAes(encData, iv, out data);
 
     //msgpackでデシリアライズ
-    T data_new = Packer.Unpack<T>(data);
-    return data_new;
+    return Packer.Unpack<T>(data);
 
   }
 

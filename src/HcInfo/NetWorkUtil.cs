@@ -12,8 +12,8 @@ namespace HcInfo
 			using (UnityWebRequest request = new UnityWebRequest(url, "POST"))
 			{
 				byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(bodyJsonString);
-				request.uploadHandler   = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-				request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+				request.uploadHandler   = new UploadHandlerRaw(bodyRaw);
+				request.downloadHandler = new DownloadHandlerBuffer();
 				request.SetRequestHeader("Content-Type", "application/json; charset=UTF-8");
 				if (TimeOunt > 0) request.timeout = TimeOunt;
 				if (!string.IsNullOrEmpty(basics))

@@ -59,7 +59,7 @@ namespace HcInfo
 			data.CurrentInfoVer = Data != null ? Data.InfoVer : 0;
 			data.Lang 			= Application.systemLanguage.ToString();
 			data.Device 		= Application.platform.ToString();
-			data.Os 			= SystemInfo.operatingSystem.ToString();
+			data.Os 			= SystemInfo.operatingSystem;
 			data.AppVer 		= Application.version;
             
 			yield return NetWorkUtil.PostJson (HCINFO_SETTING.GET_URL, JsonUtility.ToJson(data), SendCallBack, HCINFO_SETTING.TIME_OUT);

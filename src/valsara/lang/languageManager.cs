@@ -190,9 +190,7 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
   public string getTxt(valsara.lang.langMeta meta)
   {
     // Returns null when no entry has the same id.
-    var txt = this.txtContents.contents.Where(x => x.meta.isSameObj(meta)).Select(x => x.txt).FirstOrDefault();
-
-    return txt;
+    return this.txtContents.contents.Where(x => x.meta.isSameObj(meta)).Select(x => x.txt).FirstOrDefault();
   }
 
   private void loadTxtData()
@@ -210,8 +208,7 @@ public class languageManager : SingletonMonoBehaviour<languageManager>
   public Sprite getSprite(string spriteName)
   {
     // Matches by sprite name, so sprites in every language bundle must share names.
-    var sp = this.spriteContents.sprites.Where(x => x.name == spriteName).FirstOrDefault();
-    return sp;
+    return this.spriteContents.sprites.Where(x => x.name == spriteName).FirstOrDefault();
   }
 
   private void loadSpriteData()
