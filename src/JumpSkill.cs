@@ -34,16 +34,16 @@ public class JumpSkill : SkillBase, IPlayerSkill
         base.Start();
         var player = GetComponent<Player>();
 
-        SingletonMonoBehaviour<UIManager>.Instance.JumpSkillButton.onClick.AddListener(() =>
+        UIManager.Instance.JumpSkillButton.onClick.AddListener(() =>
         {
             Invoke(player);
         });
 
         // Keeps the count text in step, and hides the skill button while the count is 0.
         availableTimes
-            .Do(x => SingletonMonoBehaviour<UIManager>.Instance.JumpSkillTimesText.text = x.ToString())
+            .Do(x => UIManager.Instance.JumpSkillTimesText.text = x.ToString())
             .Select(x => x > 0)
-            .Subscribe(x => SingletonMonoBehaviour<UIManager>.Instance.JumpSkillButton.gameObject.SetActive(x))
+            .Subscribe(x => UIManager.Instance.JumpSkillButton.gameObject.SetActive(x))
             .AddTo(gameObject);
     }
 }

@@ -34,7 +34,7 @@ public class PlayerAnime : MonoBehaviour
         isDead = true;
 
         //SE
-        SingletonMonoBehaviour<soundManager>.Instance.PlaySe("hit_enemy", soundManger_clipState.SE);
+        soundManager.Instance.PlaySe("hit_enemy", soundManger_clipState.SE);
 
         anim.SetTrigger(ANIM_DEAD);
     }

@@ -39,7 +39,7 @@ public class PlayerAttack : MonoBehaviour
 		// Alternates between two fire sounds so that rapid shots do not replay the same clip back
 		// to back.
 		soundSwitchFlag = !soundSwitchFlag;
-		SingletonMonoBehaviour<soundManager>.Instance.PlaySe(soundSwitchFlag ? "bullet_fire" : "bullet_fire2", soundManger_clipState.SE);
+		soundManager.Instance.PlaySe(soundSwitchFlag ? "bullet_fire" : "bullet_fire2", soundManger_clipState.SE);
 
 		var bullet = this.BulletPool.Rent();
 		bullet.transform.position = this.transform.position;
@@ -56,7 +56,7 @@ public class PlayerAttack : MonoBehaviour
         {
 			this.DefaultBullet = this.UpdateAsObservable()
                 .TakeUntilDestroy(this)
-                .Where(_ => SingletonMonoBehaviour<GameManager>.Instance.currentStatus.Value == GameStatus.PLAYING)
+                .Where(_ => GameManager.Instance.currentStatus.Value == GameStatus.PLAYING)
                 .Where(_ => Input.GetButtonDown("Fire1"))
                 .Subscribe(_ => InstantiateBullet());
         }
@@ -82,7 +82,7 @@ public class PlayerAttack : MonoBehaviour
                 DefaultBulletActive(false);
                 AutoBullet = Observable.Interval(TimeSpan.FromMilliseconds(200))
                 .TakeUntilDestroy(this)
-                .Where(_ => SingletonMonoBehaviour<GameManager>.Instance.currentStatus.Value == GameStatus.PLAYING)
+                .Where(_ => GameManager.Instance.currentStatus.Value == GameStatus.PLAYING)
                 .Subscribe(_ => InstantiateBullet());
             }
 

@@ -59,7 +59,7 @@ public class PlayerJump : MonoBehaviour
 		this.rigidbody2d_.velocity = Vector2.zero;
 		this.rigidbody2d_.AddForce(new Vector2(0, this.JumpForce));
 		JumpAnim();
-		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("jump", soundManger_clipState.SE);
+		soundManager.Instance.PlaySe("jump", soundManger_clipState.SE);
 	}
 
     bool isFallDown_()
@@ -93,7 +93,7 @@ public class PlayerJump : MonoBehaviour
 
 	IEnumerator springJump()
 	{
-		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("super_jump", soundManger_clipState.SE);
+		soundManager.Instance.PlaySe("super_jump", soundManger_clipState.SE);
 		this.boostCount++;
 		this.isBoost.Value = true;
 
@@ -111,7 +111,7 @@ public class PlayerJump : MonoBehaviour
 
     IEnumerator bJump()
 	{
-		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("imo", soundManger_clipState.SE);
+		soundManager.Instance.PlaySe("imo", soundManger_clipState.SE);
         this.boostCount++;
         this.isBoost.Value = true;
 
@@ -129,7 +129,7 @@ public class PlayerJump : MonoBehaviour
 
 	IEnumerator droppedJump()
 	{
-		SingletonMonoBehaviour<soundManager>.Instance.PlaySe("imo", soundManger_clipState.SE);
+		soundManager.Instance.PlaySe("imo", soundManger_clipState.SE);
 		this.boostCount++;
 		this.isBoost.Value = true;
 		// Jumping is enabled again because the player may have been knocked out before this jump.

@@ -48,11 +48,11 @@ public class Result : MonoBehaviour
     {
         // Interstitials are only counted and loaded when no reward video is in stock, because
         // replay then shows the video instead.
-        if (!SingletonMonoBehaviour<AdsManager>.Instance.IsStockRewordVideo)
+        if (!AdsManager.Instance.IsStockRewordVideo)
         {
             // The counter goes up once per result screen, and a load is only asked for once the
             // interval is reached.
-            if (++SingletonMonoBehaviour<AdsManager>.Instance.IntersticialCount >= GameDefine.ADS.SHOW_INTERSTISIAL_INTERVAL)
+            if (++AdsManager.Instance.IntersticialCount >= GameDefine.ADS.SHOW_INTERSTISIAL_INTERVAL)
             {
                 admobManager.instance.loadInterstitial();
             }
@@ -73,18 +73,18 @@ public class Result : MonoBehaviour
     {
         // A stocked reward video takes priority over the interstitial. Replay waits for its
         // callback, whatever the result was.
-        if (SingletonMonoBehaviour<AdsManager>.Instance.IsStockRewordVideo)
+        if (AdsManager.Instance.IsStockRewordVideo)
         {
-            SingletonMonoBehaviour<AdsManager>.Instance.ShowRewordVideo((result) =>
+            AdsManager.Instance.ShowRewordVideo((result) =>
             {
-                SingletonMonoBehaviour<AdsManager>.Instance.IsStockRewordVideo = false;
+                AdsManager.Instance.IsStockRewordVideo = false;
                 ReloadMainSean();
             });
         }
         else
         {
             //広告
-            if (admobManager.instance.isLoadedIntersticial() && SingletonMonoBehaviour<AdsManager>.Instance.IntersticialCount >= GameDefine.ADS.SHOW_INTERSTISIAL_INTERVAL)
+            if (admobManager.instance.isLoadedIntersticial() && AdsManager.Instance.IntersticialCount >= GameDefine.ADS.SHOW_INTERSTISIAL_INTERVAL)
             {
                 // The close flag is cleared before listening, so a stale true cannot reload the
                 // scene before the ad shows.
@@ -106,7 +106,7 @@ public class Result : MonoBehaviour
 
     private void ClickShareBtn()
     {
-        SingletonMonoBehaviour<GameManager>.Instance.ShareManager.share_screenShot($"NEW SCORE : {GameDefine.getScoreTxt(SingletonMonoBehaviour<ScoreManager>.Instance.score.Value)}");
+        GameManager.Instance.ShareManager.share_screenShot($"NEW SCORE : {GameDefine.getScoreTxt(ScoreManager.Instance.score.Value)}");
     }
 
     private void ReloadMainSean()
@@ -117,7 +117,7 @@ public class Result : MonoBehaviour
 
     private void OnEnable()
     {
-        SingletonMonoBehaviour<soundManager>.Instance.PlaySe("fall_toillet",soundManger_clipState.SE);
+        soundManager.Instance.PlaySe("fall_toillet",soundManger_clipState.SE);
         // Unsubscribed in HitKillObjEvent after the first hit, so one drop triggers the animation
         // once.
         KillObj.OnHitPlayer += HitKillObjEvent;
@@ -130,9 +130,9 @@ public class Result : MonoBehaviour
 
         // AllScore[0] is read as the best score, so this throws if no score has been saved yet.
         CurrentHighScoreTxt.text = ScoreTxt.text = $"HIGH SCORE : {GameDefine.getScoreOnlyTxt(DataManager.SaveData.AllScore[0])} <size=\"50\">{GameDefine.SCORE_UNIT}</size>";
-        if (SingletonMonoBehaviour<ScoreManager>.Instance != null)
+        if (ScoreManager.Instance != null)
         {
-            ScoreTxt.text = $"{GameDefine.getScoreOnlyTxt(SingletonMonoBehaviour<ScoreManager>.Instance.score.Value)} <size=\"80\">{GameDefine.SCORE_UNIT}</size>";
+            ScoreTxt.text = $"{GameDefine.getScoreOnlyTxt(ScoreManager.Instance.score.Value)} <size=\"80\">{GameDefine.SCORE_UNIT}</size>";
         }else
         {
             // Without a ScoreManager a fixed 1000 is shown, so the screen can run without the game
@@ -160,9 +160,9 @@ public class Result : MonoBehaviour
         Player.position = playerPos;
         Player.gameObject.SetActive(true);
 
-        if (SingletonMonoBehaviour<AdsManager>.Instance.IsStockRewordVideo)
+        if (AdsManager.Instance.IsStockRewordVideo)
         {
-            SingletonMonoBehaviour<AdsManager>.Instance.loadVideo();
+            AdsManager.Instance.loadVideo();
         }
     }
     
@@ -189,7 +189,7 @@ public class Result : MonoBehaviour
             // Cleared first so the reload runs only once. The interstitial counter restarts at 0
             // and the listener is removed.
             IsAdmobInterClosed = false;
-            SingletonMonoBehaviour<AdsManager>.Instance.IntersticialCount = 0;
+            AdsManager.Instance.IntersticialCount = 0;
             admobManager.instance.admobEvent.RemoveListener(AdmobEvent);
             ReloadMainSean();
         }
@@ -221,7 +221,7 @@ public class Result : MonoBehaviour
         // one.
         if(DataManager.SaveData.IsCurrentNo1Score)
         {
-            SingletonMonoBehaviour<soundManager>.Instance.PlaySe("high_score", soundManger_clipState.SE);
+            soundManager.Instance.PlaySe("high_score", soundManger_clipState.SE);
             HighScoreParticle.SetActive(true);
             HighScoreTxt.gameObject.SetActive(true);
         }
