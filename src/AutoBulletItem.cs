@@ -10,17 +10,17 @@ public class AutoBulletItem : ItemBase, IUsableItem {
 	/// </summary>
 	public void Use(Player player) {
 
-		var playerJump = player.GetComponent<PlayerAttack>();
-		if (playerJump != null) {
-			playerJump.AutoBulletActive(true, EFFECT_TIME);
+		var playerAttack = player.GetComponent<PlayerAttack>();
+		if (playerAttack != null) {
+			playerAttack.AutoBulletActive(true, EFFECT_TIME);
 			Active(false);
 		}
 		else {
 			var playerTransform = player.gameObject.transform;
 			foreach (Transform child in playerTransform) {
-				playerJump = child.GetComponent<PlayerAttack>();
-				if (playerJump != null) {
-					playerJump.AutoBulletActive(true, EFFECT_TIME);
+				playerAttack = child.GetComponent<PlayerAttack>();
+				if (playerAttack != null) {
+					playerAttack.AutoBulletActive(true, EFFECT_TIME);
 					Active(false);
 					break;
 				}

@@ -16,10 +16,10 @@ public class EnemyGenerator : MonoBehaviour {
 	/// The default spacing is 20 units, replaced by the "EnemyHeight" remote setting when one is
 	/// present.
 	/// </summary>
-	float platformHeight = 20;
+	float enemyHeight = 20;
 	float nextEnemyHeight;
 
-	const string platformHeightKeyString = "EnemyHeight";
+	const string enemyHeightKeyString = "EnemyHeight";
 
 	void Start () {
 		SetEnemyHeight();
@@ -34,11 +34,11 @@ public class EnemyGenerator : MonoBehaviour {
 	}
 
 	void SetEnemyHeight() {
-		platformHeight = RemoteSettings.GetFloat(platformHeightKeyString, platformHeight);
+		enemyHeight = RemoteSettings.GetFloat(enemyHeightKeyString, enemyHeight);
 	}
 
 	void SetNextEnemyBarHeight(float currentEnemyHeight){
-		nextEnemyHeight = currentEnemyHeight + platformHeight;
+		nextEnemyHeight = currentEnemyHeight + enemyHeight;
 	}
 
 	void CreateEnemy() {

@@ -25,8 +25,8 @@ public class JumpSkill : SkillBase, IPlayerSkill
 
     private void PlayerJump(Player player)
     {
-        var PlayerJump = player.GetComponent<PlayerJump>();
-        PlayerJump.DroppedJump();
+        var playerJump = player.GetComponent<PlayerJump>();
+        playerJump.DroppedJump();
     }
 
     protected override void Start()

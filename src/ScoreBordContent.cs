@@ -21,10 +21,10 @@ public class ScoreBordContent : MonoBehaviour {
     public void setLankTxt(int lank)
     {
         // Ranks 1 to 3 are shown by their medal icon alone; only rank 4 and up show the number.
-        var v = lank > 3;
+        var isShowLank = lank > 3;
 
-        LankTxt.gameObject.SetActive(v);
-        if(v) LankTxt.text = lank.ToString();
+        LankTxt.gameObject.SetActive(isShowLank);
+        if(isShowLank) LankTxt.text = lank.ToString();
     }
 
     public void setScoreTxt(string txt)

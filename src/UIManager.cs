@@ -144,9 +144,9 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             GameManager.Instance.Player.GetComponent<PlayerMovement>().Active(false);
         }
 
-        var _ = yesNobox.Create();
-        _.setText("Pauses the Game", "Go Back", null);
-        _.OnClickYes += () =>
+        var yn = yesNobox.Create();
+        yn.setText("Pauses the Game", "Go Back", null);
+        yn.OnClickYes += () =>
         {
             StartCoroutine(GoBackGame());
         };

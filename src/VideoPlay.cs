@@ -45,14 +45,14 @@ public class VideoPlay : MonoBehaviour
     {
       // The offer appears only on Player contact while a video is ready, and movement stops until
       // the player answers.
-      yesNobox stTist = yesNobox.Create();
-      stTist.setText("動画をみると\nアイテムゲットだよ！","見る","見ない");
+      yesNobox yn = yesNobox.Create();
+      yn.setText("動画をみると\nアイテムゲットだよ！","見る","見ない");
 
       // 動画による広告挿入を行うかどうか聞くときは止める
       GameManager.Instance.Player.GetComponent<PlayerMovement>().Active(false);
 
       // 変な名前だけど、見るっていう意味ですので
-      stTist.OnClickYes += () =>
+      yn.OnClickYes += () =>
       {
         Analytics.CustomEvent("ad_offer");
         // HandleShowResult resumes movement and hides the spot when the video ends.
@@ -60,7 +60,7 @@ public class VideoPlay : MonoBehaviour
       };
 
       // 見ないなら、さようならもう会えない
-      stTist.OnClickNo += () =>
+      yn.OnClickNo += () =>
       {
         Analytics.CustomEvent("ad_doesnt_offer");
         GameManager.Instance.Player.GetComponent<PlayerMovement>().Active(true);

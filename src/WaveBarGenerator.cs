@@ -72,41 +72,41 @@ public class WaveBarGenerator : MonoBehaviour
 
     private void CreateWaveBar()
     {
-        var iwaveBar = WaveBars.FirstOrDefault(x => !x.IsActive);
+        var waveBar = WaveBars.FirstOrDefault(x => !x.IsActive);
 
-        if (iwaveBar == null)
+        if (waveBar == null)
         {
             var go = Instantiate(bar, GameManager.Instance.GeneratePos.transform.position, GameManager.Instance.GeneratePos.transform.rotation);
-            iwaveBar = go.GetComponent<WaveBar>();
-            WaveBars.Add(iwaveBar);
+            waveBar = go.GetComponent<WaveBar>();
+            WaveBars.Add(waveBar);
         }
         else
         {
-            iwaveBar.transform.position = GameManager.Instance.GeneratePos.transform.position;
-            iwaveBar.transform.rotation = GameManager.Instance.GeneratePos.transform.rotation;
+            waveBar.transform.position = GameManager.Instance.GeneratePos.transform.position;
+            waveBar.transform.rotation = GameManager.Instance.GeneratePos.transform.rotation;
         }
 
-        iwaveBar.SetWave(GameManager.Instance.Player.currentWave + 1);
-        CurrentGenerateWaveLevel.Value = iwaveBar.wave;
+        waveBar.SetWave(GameManager.Instance.Player.currentWave + 1);
+        CurrentGenerateWaveLevel.Value = waveBar.wave;
     }
 
     private void CreateHighScoreWaveBar(Sprite sprite, bool UseVibration)
     {
-        var isWaveBar = HighScoreWaveBars.FirstOrDefault(x => !x.IsActive);
+        var highScoreWaveBar = HighScoreWaveBars.FirstOrDefault(x => !x.IsActive);
 
-        if (isWaveBar == null)
+        if (highScoreWaveBar == null)
         {
             var go = Instantiate(HighScoreBar, GameManager.Instance.GeneratePos.transform.position, GameManager.Instance.GeneratePos.transform.rotation);
-            isWaveBar = go.GetComponent<HighScoreWaveBar>();
-            HighScoreWaveBars.Add(isWaveBar);
+            highScoreWaveBar = go.GetComponent<HighScoreWaveBar>();
+            HighScoreWaveBars.Add(highScoreWaveBar);
         }
         else
         {
-            isWaveBar.transform.position = GameManager.Instance.GeneratePos.transform.position;
-            isWaveBar.transform.rotation = GameManager.Instance.GeneratePos.transform.rotation;
+            highScoreWaveBar.transform.position = GameManager.Instance.GeneratePos.transform.position;
+            highScoreWaveBar.transform.rotation = GameManager.Instance.GeneratePos.transform.rotation;
         }
 
-        isWaveBar.SetSprite(sprite, UseVibration);
+        highScoreWaveBar.SetSprite(sprite, UseVibration);
     }
 
 }
