@@ -144,10 +144,10 @@ public class ScoreBord : MonoBehaviour {
         lank--;
 
         //Other対応
-        if (lank < 0 || lank > 2) {
+        if (lank < 0 || lank > (int)LankIcon.No3) {
             // Ranks 4 and above alternate the two Other icons, starting with Other2 (index 4).
             // This gives striped rows for ranks 4, 5, 6 as 4, 3, 4.
-            lank = OtherSwitchFlag ? 3 : 4;
+            lank = OtherSwitchFlag ? (int)LankIcon.Other : (int)LankIcon.Other2;
             OtherSwitchFlag = !OtherSwitchFlag ;
         }
         return Icons[lank];
