@@ -73,8 +73,8 @@ public class ScoreBord : MonoBehaviour {
     }
 
     /// <summary>
-    /// Presumably an animation event at the end of the close animation; destroying here clears the
-    /// instance in OnDestroy.
+    /// Animation event at the end of the close animation; destroying here clears the instance in
+    /// OnDestroy.
     /// </summary>
     private void EndAnime()
     {

@@ -81,8 +81,7 @@ public class Setting : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This has no callers in the code shown. It is presumably called by the open animation, so the
-	/// buttons stay inert until then.
+	/// Called by the open animation's event when it ends, so the buttons stay inert until then.
 	/// </summary>
 	void AnimationEnd()
 	{

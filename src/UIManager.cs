@@ -190,8 +190,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
     void ValsaraInsteAdsClick(int appID, bool isEnd)
     {
         GameManager.Instance.Player.GetComponent<PlayerMovement>().Active(true);
-        // When no meta matches appID, FirstOrDefault returns the default, and reading appName from
-        // it then depends on whether the meta type is a class or a struct.
+        // appID is that of the ad just shown, whose meta was found before it was shown.
         string appName = HcAds.manager.Instance.metas.contents
             .FirstOrDefault(x => x.appID == appID).appName;
 

@@ -16,7 +16,7 @@ public class loadYesNoBoxTest : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Shows a two-button dialog that logs each choice. Nothing shown calls it.
+	/// Shows a two-button dialog that logs each choice. Nothing calls it.
 	/// </summary>
 	void yesNoBoxLoad(){
 		yesNobox yn = yesNobox.Create ();

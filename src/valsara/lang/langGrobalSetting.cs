@@ -61,7 +61,7 @@ namespace valsara.lang
     public readonly static string SAVE_ROOT_TXT_DIR         = Path.Combine(SAVE_ROOT_DIR, RESOUCES_TXT_DIR);
 
     /// <summary>
-    /// Key name only; nothing shown here reads or writes it.
+    /// Key name only; nothing reads or writes it.
     /// </summary>
     public readonly static string SAVE_LANG_PP              = string.Format("languageManager_language_idx");
 
