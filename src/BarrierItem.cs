@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class BarrierItem: ItemBase, IUsableItem {
 	[SerializeField] SpriteRenderer Render;
-	static readonly int EFFECT_TIME_MINUTES = 15;
+	static readonly int EFFECT_TIME_SECONDS = 15;
 
 	static PlayerJump playerJump;
 	/// <summary>
@@ -44,13 +44,13 @@ public class BarrierItem: ItemBase, IUsableItem {
 		var waitTime = new WaitForSeconds(1);
 		// Counts one-second steps: starting from 15 the loop waits 14 times. Blinking starts when
 		// the counter reads 5, about 4 seconds before the end.
-		int minutesCounter = EFFECT_TIME_MINUTES;
+		int secondsCounter = EFFECT_TIME_SECONDS;
 		while (true) {
-			if (minutesCounter == 5) {
+			if (secondsCounter == 5) {
 				StartCoroutine(StartBrinkAnime());
 			}
-			minutesCounter--;
-			if(minutesCounter <= 0) {
+			secondsCounter--;
+			if(secondsCounter <= 0) {
 				break;
 			}
 			yield return waitTime;
