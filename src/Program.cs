@@ -36,9 +36,9 @@ public static class Program
 	/// <summary>Runs one console command; false once the input should end.</summary>
 	public static bool Execute(string line)
 	{
-		var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (a.Length == 0) return true;
-		try { return Run(a); }
+		var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		try { return Run(words); }
 		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
 		{
 			Engine.Log("Bad command " + line.Trim() + ": " + e.Message);
@@ -46,29 +46,29 @@ public static class Program
 		}
 	}
 
-	static bool Run(string[] a)
+	static bool Run(string[] words)
 	{
-		float Number(int i) => float.Parse(a[i], CultureInfo.InvariantCulture);
-		switch (a[0])
+		float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+		switch (words[0])
 		{
 			case "wait": Engine.Run(Number(1)); break;
 			case "tilt": Input.acceleration = new Vector3(Number(1), Input.acceleration.y, Input.acceleration.z); break;
 			case "fire": Input.PressButton("Fire1"); Engine.Step(); break;
-			case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1]), true); break;
-			case "release": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1]), false); break;
+			case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), true); break;
+			case "release": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), false); break;
 			case "click":
-				var button = Find<Button>(a[1]);
-				if (button == null) Engine.Log("No active button " + a[1]); else Safely(button.onClick.Invoke);
+				var button = Find<Button>(words[1]);
+				if (button == null) Engine.Log("No active button " + words[1]); else Safely(button.onClick.Invoke);
 				break;
 			case "select":
-				var drop = Find<Dropdown>(a[1]);
-				if (drop == null) Engine.Log("No active drop-down " + a[1]); else Safely(() => drop.value = (int)Number(2));
+				var drop = Find<Dropdown>(words[1]);
+				if (drop == null) Engine.Log("No active drop-down " + words[1]); else Safely(() => drop.value = (int)Number(2));
 				break;
 			case "pause": Engine.Broadcast("OnApplicationPause", true); break;
 			case "resume": Engine.Broadcast("OnApplicationPause", false); break;
 			case "show": Show(); break;
 			case "quit": return false;
-			default: Engine.Log("Unknown command " + a[0]); break;
+			default: Engine.Log("Unknown command " + words[0]); break;
 		}
 		return true;
 	}
