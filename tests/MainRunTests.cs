@@ -95,6 +95,20 @@ public class MainRunTests : GameTest
 	}
 
 	[Fact]
+	public void BarrierShieldsTheCatForAbout14s()
+	{
+		Play();
+		Object.Instantiate(Resources.Load<GameObject>("Main/BarrierItem"), Ahead, Quaternion.identity);
+		Do("wait 0.1");
+		EnemyOnCat();
+		Do("wait 13.6");
+		Assert.Equal(0, Count("Play hit_enemy"));
+		Assert.True(Find<PlayerJump>().isUseBarria);
+		Do("wait 1");
+		Assert.False(Find<PlayerJump>().isUseBarria);
+	}
+
+	[Fact]
 	public void EnemyTouchKillsTheCat()
 	{
 		Play();
