@@ -222,13 +222,13 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         for (int i = 0; i < data.contents.Count; i++)
         {
             // One icon is created per frame to spread the instantiation cost.
-            GameObject intc = Instantiate(this.ValsaraAdsIcon, Footer.transform, false);
+            GameObject icon = Instantiate(this.ValsaraAdsIcon, Footer.transform, false);
 
             // Each new icon goes to the front of the footer, so the last one created appears
             // first.
-            intc.transform.SetAsFirstSibling();
+            icon.transform.SetAsFirstSibling();
 
-            ValsaraAdsIcon script = intc.GetComponent<ValsaraAdsIcon>();
+            ValsaraAdsIcon script = icon.GetComponent<ValsaraAdsIcon>();
 
             script.Onclick += ValsaraAdsClick;
 
